@@ -142,7 +142,7 @@ namespace Preloader
             // expand commence.cab into the Commence folder
             Process process = new Process();
             process.StartInfo.FileName = "expand.exe";
-            process.StartInfo.Arguments = "\"" + Environment.CurrentDirectory + "\\Commence\\Commence.cab\" -F:* \"" + Environment.CurrentDirectory + "\\Commence\"";
+            process.StartInfo.Arguments = "\"" + Environment.CurrentDirectory + "\\Commence\\commence.cab\" -F:* \"" + Environment.CurrentDirectory + "\\Commence\"";
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             process.Start();
             process.WaitForExit();
@@ -151,11 +151,11 @@ namespace Preloader
         private void SetKeyboardLanguage()
         {
             string kbCode = "0409:00000409";
-            if (File.Exists(Directory.GetCurrentDirectory() + @"\Commence\Settings.cnf"))
+            if (File.Exists(Directory.GetCurrentDirectory() + @"\Commence\settings.cnf"))
             {
                 XmlDocument oDoc = new XmlDocument();
                 oDoc.XmlResolver = null;
-                oDoc.Load(Directory.GetCurrentDirectory() + @"\Commence\Settings.cnf");
+                oDoc.Load(Directory.GetCurrentDirectory() + @"\Commence\settings.cnf");
                 XmlElement root = oDoc.DocumentElement;
                 XmlNode node = root.SelectSingleNode("//Boost/Application/KeyboardLayoutCode");
                 if (node != null)
@@ -176,7 +176,7 @@ namespace Preloader
         private void StartCommence()
         {
             commenceProcess = new Process();
-            commenceProcess.StartInfo.FileName = "\"" + Environment.CurrentDirectory + "\\Commence\\Commence.exe\"";
+            commenceProcess.StartInfo.FileName = Environment.CurrentDirectory + "\\Commence\\Commence.exe";
             commenceProcess.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
             commenceProcess.Start();
         }
