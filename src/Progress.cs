@@ -87,6 +87,13 @@ namespace Preloader
             }
         }
 
+        private void bgwMain_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                RadMessageBox.Show("Unable to start Commence. " + e.Error.Message);
+            System.Windows.Forms.Application.Exit();
+        }
+
         private void bgwMain_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             radProgressBarStatus.Value1 = e.ProgressPercentage;

@@ -118,7 +118,7 @@ public class PreloaderTests
     }
 
     [Fact]
-    public void DownloadErrorShowsMessage()
+    public void DownloadErrorShowsMessageAndExits()
     {
         var dir = TempDir();
         var www = TempDir();
@@ -128,6 +128,8 @@ public class PreloaderTests
         {
             Assert.True(WindowAppears("OK"));
             Assert.False(File.Exists(Path.Combine(dir, "Commence", "settings.cnf")));
+            Assert.True(Xdotool("search", "--onlyvisible", "--name", "^OK$", "windowfocus", "--sync", "key", "Return"));
+            Assert.True(preloader.WaitForExit(30000));
         }
         finally { preloader.Kill(true); server.Kill(true); }
     }
