@@ -74,7 +74,7 @@ namespace Preloader
                 do
                 {
                     if (commenceProcess != null)
-                    { started = commenceProcess.WaitForInputIdle(100); }
+                    { started = commenceProcess.HasExited || commenceProcess.WaitForInputIdle(100); }
                     Thread.Sleep(50);
                 }
                 while (!started);
