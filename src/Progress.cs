@@ -153,6 +153,8 @@ namespace Preloader
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             process.Start();
             process.WaitForExit();
+            if (process.ExitCode != 0)
+                throw new Exception("expand.exe failed with exit code " + process.ExitCode + ".");
         }
 
         private void SetKeyboardLanguage()

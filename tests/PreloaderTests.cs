@@ -104,9 +104,9 @@ public class PreloaderTests
     {
         var dir = TempDir();
         var www = TempDir();
-        File.WriteAllText(Path.Combine(www, "commence.cab"), "");
         File.WriteAllText(Path.Combine(www, "settings.cnf"),
             "<Boost><Application><KeyboardLayoutCode>German</KeyboardLayoutCode></Application></Boost>");
+        Start("gcab", www, new StringBuilder(), "-c", "-n", "commence.cab", "settings.cnf").WaitForExit();
         var output = new StringBuilder();
         var (server, url) = Serve(www);
         using var preloader = StartPreloader(dir, output, url);
