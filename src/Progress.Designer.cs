@@ -79,7 +79,7 @@ namespace Preloader
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Commence Loader";
             this.ThemeName = "Windows8";
-            this.Load += new System.EventHandler(this.Progress_Load_1);
+            this.Load += new System.EventHandler(this.Progress_Load);
             ((System.ComponentModel.ISupportInitialize)(this.radLabelStatus)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.radProgressBarStatus)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this)).EndInit();

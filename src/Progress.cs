@@ -42,7 +42,7 @@ namespace Preloader
             }
         }
 
-        private void Progress_Load_1(object sender, EventArgs e)
+        private void Progress_Load(object sender, EventArgs e)
         {
             if (String.IsNullOrEmpty(url))
             {
