@@ -165,8 +165,7 @@ namespace Preloader
                 XmlDocument oDoc = new XmlDocument();
                 oDoc.XmlResolver = null;
                 oDoc.Load(Directory.GetCurrentDirectory() + @"\Commence\settings.cnf");
-                XmlElement root = oDoc.DocumentElement;
-                XmlNode node = root.SelectSingleNode("//Boost/Application/KeyboardLayoutCode");
+                XmlNode node = oDoc.DocumentElement.SelectSingleNode("//Boost/Application/KeyboardLayoutCode");
                 if (node != null)
                 {
                     if (!String.IsNullOrEmpty(node.InnerText) && Regex.IsMatch(node.InnerText, @"^[0-9A-Fa-f:{}\-]+$"))
